@@ -56,9 +56,9 @@ namespace GALREVAN.PortalMng.Apis.Controllers
             // The application comes from the request when given, otherwise from the calling user,
             // so every query stays inside one client application.
             var response = await ExecuteFunction(
-                    async (RequestUser user, Guid? appId) =>
+                    async (RequestUser user, Guid? applicationId) =>
                     {
-                        var appIdSet = appId ?? user.ApplicationId;
+                        var appId = applicationId ?? user.ApplicationId;
                         // The filter is a JSON object whose paging, sort, type and search fields
                         // are overwritten below from the query string, so values sent inside the
                         // filter for those fields have no effect.
@@ -74,7 +74,7 @@ namespace GALREVAN.PortalMng.Apis.Controllers
                             queryParams.FullTextSearch = fullTextSearch;
                         }
 
-                        var results = await _portalNavigationService.GetAllAsync(appIdSet, queryParams);
+                        var results = await _portalNavigationService.GetAllAsync(appId, queryParams);
                         return results.AutoMap<PortalNavigationEntity, NavigationResponseModel>();
                     }
                 );
@@ -91,10 +91,10 @@ namespace GALREVAN.PortalMng.Apis.Controllers
         public virtual async Task<IActionResult> GetByIdAsync(Guid id)
         {
             var response = await ExecuteFunction(
-                            async (user, appId) =>
+                            async (user, applicationId) =>
                             {
-                                var appIdSet = appId ?? user.ApplicationId;
-                                var result = await _portalNavigationService.FindAsync(appIdSet, id);
+                                var appId = applicationId ?? user.ApplicationId;
+                                var result = await _portalNavigationService.FindAsync(appId, id);
                                 return result.AutoMap<PortalNavigationEntity, NavigationResponseModel>();
                             }
                         );
