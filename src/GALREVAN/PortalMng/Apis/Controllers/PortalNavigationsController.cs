@@ -201,8 +201,7 @@ namespace GALREVAN.PortalMng.Apis.Controllers
                 async (actor, applicationId) =>
                 {
                     var appId = applicationId ?? actor.ApplicationId;
-                    var result = await _portalNavigationService.IsCodeAvailable(appId, code);
-                    return result;
+                    return await _portalNavigationService.IsCodeAvailable(appId, code);
                 }
             );
             return response;
